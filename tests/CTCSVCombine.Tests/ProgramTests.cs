@@ -55,6 +55,20 @@ namespace CTCSVCombine.Tests
             Assert.True(File.Exists(Path.Combine(dir, BerFile)));
         }
 
+        [Fact]
+        public void CombinesAllRelatedFiles()
+        {
+            File.WriteAllText(Path.Combine(dir, PerFile), "Power Level (dBm),PER (%),RSSI\n-80.0,5.0,-79\n-82.0,9.5,-81\n");
+
+            Run("input.csv");
+
+            Assert.Equal("\"Date\"," + Wlan + "\"," + Wlan + "\nPower Level (dBm) [1]\"," + Wlan + "\nRSSI [1]\"," + Wlan + "\nPER (%) [1]\","
+                         + Wlan + "\nPower Level (dBm) [2]\"," + Wlan + "\nRSSI [2]\"," + Wlan + "\nPER (%) [2]\","
+                         + Bt + "\"," + Bt + "\nPower Level (dBm) [1]\"," + Bt + "\nBER (%) [1]\",\n"
+                         + "2026/12/10,-82.0,-80.0,-79,5.0,-82.0,-81,9.5,-90.5,-90.5,0.1,", File.ReadAllText(Path.Combine(dir, "input.csv")));
+            Assert.Single(Directory.GetFiles(dir));
+        }
+
         [Theory]
         [InlineData("", "At least two arguments must be provided")]
         [InlineData("input.txt", "Input file must have .csv extension.")]

@@ -68,7 +68,7 @@ namespace CTCSVCombine.FileInformations
                 //  _*.csvで検索ファイルを検索する
                 string[] files = Directory.GetFileSystemEntries(dir
                                                                , SearchFileName
-                                                               , SearchOption.TopDirectoryOnly);
+                                                               , new EnumerationOptions { MatchCasing = MatchCasing.CaseInsensitive });
                 int findFileCount = files.Length;
                 for (int i = 0; i < findFileCount; i++)
                 {

@@ -157,7 +157,7 @@ namespace CTCSVCombine
                 int lineCount = 0;
                 int TargetLineCount = 0;
                 string TargetMeasurementItem = string.Empty;
-                foreach (string s in Array.FindAll(items[lineCount], cell => cell.IndexOf(sensitivitySearchResult[Counter].MeasurementItemTitleName) != -1))
+                foreach (string s in Array.FindAll(items[lineCount], cell => cell.IndexOf(sensitivitySearchResult[Counter].MeasurementItemTitleName) != -1).Take(1))
                 {
                     TargetLineCount = itemsList[lineCount].IndexOf(s);
                     
@@ -182,6 +182,11 @@ namespace CTCSVCombine
 
                 }
 
+                // 一致する項目が無いファイルはCombineしていないので削除しない
+                if (TargetMeasurementItem == string.Empty)
+                {
+                    fileInformation.RelatedFileNameWizPath.Remove(sensitivitySearchResult[Counter].MeasurementItemName);
+                }
             }
 
             StringBuilder sb = new StringBuilder();

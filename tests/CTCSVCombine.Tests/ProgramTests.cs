@@ -69,6 +69,20 @@ namespace CTCSVCombine.Tests
             Assert.Single(Directory.GetFiles(dir));
         }
 
+        [Fact]
+        public void CombinesIntoTheFirstMatchingCellAndKeepsAFileThatMatchesNone()
+        {
+            const string Ch7 = "\"BT BREDR\nSensitivity\nSearch\nRange\nT#1 CH#7";
+            File.WriteAllText(Path.Combine(dir, "input.csv"), "\"Date\"," + Ch7 + "\"," + Ch7 + "8\",\n2026/12/10,-90.5,-91.0,");
+            File.WriteAllText(Path.Combine(dir, "input_BT_BREDR_BER_Sensitivity_Search_Range_T1_CH7.csv"), "Power Level (dBm),BER (%)\n-90.0,0.1\n");
+
+            Run("input.csv");
+
+            Assert.Equal("\"Date\"," + Ch7 + "\"," + Ch7 + "\nPower Level (dBm) [1]\"," + Ch7 + "\nBER (%) [1]\"," + Ch7 + "8\",\n"
+                         + "2026/12/10,-90.5,-90.0,0.1,-91.0,", File.ReadAllText(Path.Combine(dir, "input.csv")));
+            Assert.True(File.Exists(Path.Combine(dir, BerFile)));
+        }
+
         [Theory]
         [InlineData("", "At least two arguments must be provided")]
         [InlineData("input.txt", "Input file must have .csv extension.")]

@@ -14,14 +14,14 @@ namespace CTCSVCombine.Tests
             Assert.Equal(title, SensitivitySearchResult.CreateMeasurementItemTitle("/data/input.csv", fileName));
         }
 
-        private static string[] Output(string fileText)
+        private static string[] Output(string fileText, string titleName = "\"M\"")
         {
             string fileName = Path.Combine(Directory.CreateTempSubdirectory().FullName, "input_M.csv");
             File.WriteAllText(fileName, fileText);
             SensitivitySearchResult result = new SensitivitySearchResult();
             result.RecallCsvFile("input.csv", fileName);
             Directory.Delete(Path.GetDirectoryName(fileName), true);
-            result.MeasurementItemTitleName = "\"M\"";
+            result.MeasurementItemTitleName = titleName;
 
             string title = string.Empty;
             string values = string.Empty;
@@ -36,6 +36,8 @@ namespace CTCSVCombine.Tests
                          Output("Power Level (dBm),PER (%),RSSI\n-80.0,5.0,-79\n-82.0,9.5,-81\n"));
             Assert.Equal(new[] { "\"M\nPower Level (dBm) [1]\",\"M\nFER (%) [1]\"", "-90.5,0.1" },
                          Output("Power Level (dBm),FER (%)\n-90.5,0.1\n"));
+            Assert.Equal(new[] { "\"M\nPower Level (dBm) [1]\",\"M\nFER (%) [1]\"", "-90.5,0.1" },
+                         Output("Power Level (dBm),FER (%)\n-90.5,0.1\n", "M"));
         }
     }
 }

@@ -211,7 +211,7 @@ namespace CTCSVCombine.ResultObject
 
             itemCount = Result.Count;
 
-            string measurementItemTitle = MeasurementItemTitleName.TrimEnd('"');      //末尾に"があったら外して後でエスケープするテけるように
+            string measurementItemTitle = "\"" + MeasurementItemTitleName.Trim('"');      //末尾に"があったら外して後でエスケープするテけるように（先頭の"は無くても付ける）
 
             for (int i = 0; i < itemCount; i++)
             {
